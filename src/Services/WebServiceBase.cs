@@ -121,6 +121,32 @@ namespace Norsavo.LabManageSystem.UI.Services
         }
 
         /// <summary>
+        /// Runs the call on a worker task and maps its result: Data from the reply on success,
+        /// otherwise an Error under errorTitle, also when the call throws.
+        /// </summary>
+        protected async Task<ResponseResult<T>> Call<T, R>(Func<NorsavoWebService, R> call, Func<R, T> data, string errorTitle) where R : CommonResult
+        {
+            var response = new ResponseResult<T>();
+            try
+            {
+                R result = await Task.Factory.StartNew(() => call(CreateWebService()));
+                if (result.Code == ResultCode.Success)
+                {
+                    response.Data = data(result);
+                }
+                else
+                {
+                    response.Error = HandleErrorResult(result.Code, errorTitle, result.ErrorMsg);
+                }
+            }
+            catch (Exception ex)
+            {
+                response.Error = CreateServiceErrorInfo(errorTitle, ex.Message);
+            }
+            return response;
+        }
+
+        /// <summary>
         /// Task异步调用辅助方法
         /// 不加try catch 块底层也会自动捕捉异常
         /// </summary>

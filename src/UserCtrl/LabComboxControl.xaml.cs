@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Norsavo.LabManageSystem.UI.Services;
 using Norsavo.LabManageSystem.UI.Model;
-using Norsavo.LabManageSystem.UI.Helper;
 using Norsavo.LabManageSystem.UI.Common;
 
 namespace Norsavo.LabManageSystem.UI.UserCtrl

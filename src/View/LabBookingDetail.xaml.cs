@@ -12,7 +12,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using WPF.SphinX.Utility;
 
 namespace Norsavo.LabManageSystem.UI.View
 {

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Norsavo.LabManageSystem.UI.UserCtrl;
-using WPF.SphinX.Utility.WinDocInfo;
 
 namespace Norsavo.LabManageSystem.UI.View {
 	/// <summary>
@@ -376,6 +375,33 @@ namespace Norsavo.LabManageSystem.UI.View {
 			dlg.ShowDialog();
 		}
 		#endregion
+
+		/// <summary>
+		/// 导出表格中的预约记录到Excel：一列对应表格的一列
+		/// </summary>
+		private void ExportToExcel() {
+			var dialog = new Microsoft.Win32.SaveFileDialog() { Filter = "Excel|*.xls", FileName = "实验室预约记录.xls" };
+			if(dialog.ShowDialog() != true) {
+				return;
+			}
+			var workbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
+			var sheet = workbook.CreateSheet("实验室预约");
+			var header = sheet.CreateRow(0);
+			for(int i = 0; i < this.dgTable.Columns.Count; i++) {
+				header.CreateCell(i).SetCellValue(Convert.ToString(this.dgTable.Columns[i].Header));
+			}
+			int rowIndex = 1;
+			foreach(var item in this.dgTable.Items.OfType<LabBookingModel>()) {
+				var row = sheet.CreateRow(rowIndex++);
+				for(int i = 0; i < this.dgTable.Columns.Count; i++) {
+					var property = typeof(LabBookingModel).GetProperty(this.dgTable.Columns[i].SortMemberPath ?? "");
+					row.CreateCell(i).SetCellValue(property == null ? "" : Convert.ToString(property.GetValue(item)));
+				}
+			}
+			using(var stream = System.IO.File.Create(dialog.FileName)) {
+				workbook.Write(stream);
+			}
+		}
 
 		private void MetroWindow_Closed(object sender, EventArgs e) {
 			// Unregistering stops the message handlers from changing the list or showing dialogs

@@ -46,7 +46,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
         {
             ResponseResult<List<DeviceBorrowModel>> result;
             //管理员加载所有列表
-            if (CurrentUserAuthority.IsAdmin)
+            if (Cache.CurrentUserAuthority.IsAdmin)
             {
                  // Administrators receive every record, while other users go through the current
                  // user call below.

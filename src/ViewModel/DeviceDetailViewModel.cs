@@ -4,13 +4,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using WPF.SphinX.Controls.MessageDialog;
 using Norsavo.LabManageSystem.UI.Model;
 using Norsavo.LabManageSystem.UI.Services;
 using WPF.SphinX.Utility.Helper;
 using Norsavo.LabManageSystem.UI.Messages;
 using System.ComponentModel.DataAnnotations;
-using Norsavo.LabManageSystem.UI.Validations;
 using Norsavo.LabManageSystem.UI.WebServices;
 
 namespace Norsavo.LabManageSystem.UI.ViewModel

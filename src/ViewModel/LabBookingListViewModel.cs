@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using WPF.SphinX.Utility;
 
 namespace Norsavo.LabManageSystem.UI.ViewModel
 {
@@ -37,17 +36,17 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             var list = await DoBusyWork(async () =>
             {
                 ResponseResult<List<LabBookingModel>> result;
-                if (CurrentUserAuthority.IsAdmin)
+                if (Cache.CurrentUserAuthority.IsAdmin)
                 {
                     result = await webService.LoadAllLabBooking();
                 }
-                else if (CurrentUserAuthority.IsLabTeacher)
+                else if (Cache.CurrentUserAuthority.IsLabTeacher)
                 {
-                    result = await webService.LoadLabBookingByApprover(CurrentUser.UserName);
+                    result = await webService.LoadLabBookingByApprover(Cache.CurrentUser.UserName);
                 }
                 else
                 {
-                    result = await webService.LoadLabBookingByApplicant(CurrentUser.UserName);
+                    result = await webService.LoadLabBookingByApplicant(Cache.CurrentUser.UserName);
                 }
                 return result;
             });
@@ -66,20 +65,20 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             var list = await DoBusyWork(async () =>
             {
                 ResponseResult<List<LabBookingModel>> result;
-                if (CurrentUserAuthority.IsAdmin)
+                if (Cache.CurrentUserAuthority.IsAdmin)
                 {
                     // Administrators pass no applicant and no approver, so the filter covers all
                     // bookings; lab teachers pass themselves as approver, other users as
                     // applicant.
                     result = await webService.LoadLabBookingByFilter(null, null, course, experiment, status, labId);
                 }
-                else if (CurrentUserAuthority.IsLabTeacher)
+                else if (Cache.CurrentUserAuthority.IsLabTeacher)
                 {
-                    result = await webService.LoadLabBookingByFilter(null, CurrentUser.UserName, course, experiment, status, labId);
+                    result = await webService.LoadLabBookingByFilter(null, Cache.CurrentUser.UserName, course, experiment, status, labId);
                 }
                 else
                 {
-                    result = await webService.LoadLabBookingByFilter(CurrentUser.UserName, null, course, experiment, status, labId);
+                    result = await webService.LoadLabBookingByFilter(Cache.CurrentUser.UserName, null, course, experiment, status, labId);
                 }
                 return result;
             });
@@ -92,12 +91,12 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
         /// <returns></returns>
         public async Task<int> LoadUnReadLabBookingCount()
         {
-            if (CurrentUserAuthority.IsLabTeacher)
+            if (Cache.CurrentUserAuthority.IsLabTeacher)
             {
                 // Status 0 with lab id -1 counts the teacher's requests in status 0 across all
                 // labs; only lab teachers get a nonzero count, and a failed call yields 0 rather
                 // than an error message.
-                var result = await webService.LoadLabBookingByFilter(null, CurrentUser.UserName, null, null, 0, -1);
+                var result = await webService.LoadLabBookingByFilter(null, Cache.CurrentUser.UserName, null, null, 0, -1);
                 if (result.Error == null)
                 {
                     return result.Data.Count;

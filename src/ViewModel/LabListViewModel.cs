@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;
 using Norsavo.LabManageSystem.UI.Common.Cache;
-using Norsavo.LabManageSystem.UI.Common.Exception;
-using Norsavo.LabManageSystem.UI.Common.Message;
 using Norsavo.LabManageSystem.UI.Messages;
 using Norsavo.LabManageSystem.UI.Model;
 using Norsavo.LabManageSystem.UI.Services;

@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
-using Norsavo.LabManageSystem.UI.CustomControl;
 using Norsavo.LabManageSystem.UI.Model;
 using Norsavo.LabManageSystem.UI.Services;
-using Norsavo.LabManageSystem.UI.Utilities;
 using Norsavo.LabManageSystem.UI.View;
 using System;
 using System.Web;

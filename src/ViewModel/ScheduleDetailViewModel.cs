@@ -10,12 +10,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
 using System.Web;
-using Norsavo.LabManageSystem.UI.Dialogs.InformationDialog;
 using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.Controls;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
-using WPF.SphinX.Utility;
 
 namespace Norsavo.LabManageSystem.UI.ViewModel
 {

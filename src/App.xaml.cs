@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Norsavo.LabManageSystem.UI
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -30,13 +30,13 @@ namespace Norsavo.LabManageSystem.UI.Services
         /// <summary>
         /// 根据过滤器选项读取维修申请记录
         /// </summary>
-        /// <param name="userId">用户uid 0为所有用户</param>
-        /// <param name="status">状态 0为所有状态</param>
+        /// <param name="userId">用户uid -1为所有用户</param>
+        /// <param name="status">状态 -1为所有状态，0为未审批</param>
         /// <returns></returns>
         public async Task<ResponseResult<List<DeviceRepairModel>>> LoadRepairRecordByFilter(int userId, int status)
         {
             var service = CreateWebService();
-            // A value of 0 for userId or status means no filtering on that field.
+            // A value of -1 for userId or status means no filtering on that field.
             var result = await Task.Factory.StartNew<CommonResultOfListOfDeviceRepairDTO>(() => service.LoadRepairRecordByFilter(userId, status));
             return HandleResult(result);
         }
@@ -104,13 +104,13 @@ namespace Norsavo.LabManageSystem.UI.Services
                     responseResult.Error = new ErrorInfo
                     {
                         ErrorDetail = result.ErrorMsg,
-                        ErrorTitle = "获取设备信息",
+                        ErrorTitle = "添加维修记录失败",
                     };
                 }
             }
             catch (Exception ex)
             {
-                responseResult.Error = CreateServiceErrorInfo("登录失败", ex.Message);
+                responseResult.Error = CreateServiceErrorInfo("添加维修记录失败", ex.Message);
             }
             return responseResult;
         }
@@ -127,13 +127,13 @@ namespace Norsavo.LabManageSystem.UI.Services
             {
                 var result = await Task.Factory.StartNew<CommonResult>(() => service.UpdateRepairRecord(model.CopyTo<DeviceRepairDTO>()));
                 // Only the result code matters here, so the shared no-data handler is used.
-                return HandleResultWithNoReturn(result, "删除设备信息失败");
+                return HandleResultWithNoReturn(result, "更新维修记录失败");
             }
             catch (Exception ex)
             {
                 return new ResponseResult
                 {
-                    Error = CreateServiceErrorInfo("删除设备信息失败", ex.Message)
+                    Error = CreateServiceErrorInfo("更新维修记录失败", ex.Message)
                 };
 
             }
@@ -157,7 +157,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             {
                 return new ResponseResult
                 {
-                    Error = CreateServiceErrorInfo("删除设备信息失败", ex.Message)
+                    Error = CreateServiceErrorInfo("删除维修记录失败", ex.Message)
                 };
             }
         }

@@ -168,7 +168,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             // The ids are copied to an array before the request, so a null list throws here rather
             // than reaching the service.
             var r = await RequestWithParam<CommonResult, int[]>(CreateWebService().DeleteLabBookings, ids.ToArray());
-            return HandleResultWithNoReturn(r, "更新实验计划表失败");
+            return HandleResultWithNoReturn(r, "删除实验室信息预约失败");
         }
     }
 }

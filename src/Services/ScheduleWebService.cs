@@ -91,9 +91,7 @@ namespace Norsavo.LabManageSystem.UI.Services
         public async Task<ResponseResult> DeleteSchedule(int id, string scheduleFilePath, string taskFilePath)
         {
             Result result = await this.RequestWithParam<Result, int, string, string>(CreateWebService().DeleteSchedule, id, scheduleFilePath, taskFilePath);
-            // This reuses the update failure message, so a failed delete shows the same error text
-            // as a failed update.
-            return HandleResultWithNoReturn(result, "更新实验计划表失败");
+            return HandleResultWithNoReturn(result, "删除实验计划表失败");
         }
 
         public async Task<ResponseResult<byte[]>> LoadFileBytes(string filePath)

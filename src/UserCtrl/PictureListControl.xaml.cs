@@ -19,7 +19,8 @@ namespace Norsavo.LabManageSystem.UI.UserCtrl
     {
         /// <summary>
         /// When true, Load keeps the pictures already in the carousel and each picture gets a
-        /// delete action. When false, the carousel is cleared first and delete buttons are hidden.
+        /// delete action, and the add control shows. When false, the carousel is cleared first and
+        /// the delete buttons and the add control are hidden.
         /// </summary>
         private bool isAdd;
 
@@ -55,12 +56,12 @@ namespace Norsavo.LabManageSystem.UI.UserCtrl
                 case PictureType.Lab:
                     await VM.LoadLabPic(Id);
                     BindImage(VM.LabPicList);
-                    addCtrl.Visibility = Visibility.Visible;
+                    addCtrl.Visibility = isAdd ? Visibility.Visible : Visibility.Collapsed;
                     break;
                 case PictureType.Device:
                     await VM.LoadDevicePic(Id);
                     BindImage(VM.DevicePicList);
-                    addCtrl.Visibility = Visibility.Visible;
+                    addCtrl.Visibility = isAdd ? Visibility.Visible : Visibility.Collapsed;
                     break;
             }
         }

@@ -92,6 +92,7 @@ namespace Norsavo.LabManageSystem.UI.View
                     InitPageWithEditStatus();
                     break;
                 case BorrowViewStatus.View:
+                    InitPageWithViewStatus();
                     break;
                 case BorrowViewStatus.Approve:
                     InitPageWithApproveStatus();
@@ -294,6 +295,12 @@ namespace Norsavo.LabManageSystem.UI.View
                 default:
                     break;
             }
+        }
+
+        private void MetroWindow_Closed(object sender, EventArgs e)
+        {
+            // Without this the messenger would keep the closed window and still show its dialogs.
+            Messenger.Default.Unregister(this);
         }
 
         private void cbReturnStatus_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -58,6 +58,7 @@ namespace Norsavo.LabManageSystem.UI.View
             // Bindings are OneWay, so edits stay in the controls until copied here; this must run
             // before the save or the view model would store the values it loaded with.
             BindValue();
+            VM.DevicePicList = picListCtrl.VM.DevicePicList;
             VM.AddOrUpdateDeviceInfo();
         }
 
@@ -104,6 +105,9 @@ namespace Norsavo.LabManageSystem.UI.View
             {
                 userCb.IsHitTestVisible = true;
             }
+
+            // A new device has no pictures yet; pictures can be added unless the window is read-only.
+            picListCtrl.Load(PictureType.Device, VM.Device.Id ?? 0, !IsReadOnly);
 
 
 

@@ -93,11 +93,9 @@ namespace Norsavo.LabManageSystem.UI.View
         #region 鼠标右击菜单
         private void dgTable_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
-            ViewDevice();
-
-            // Finds the row under the pointer and selects it by matching Id. Clicking empty space
-            // clears the selection. The search is by Id rather than reference because a row may
-            // have been replaced by an incoming update.
+            // Finds the row under the pointer, selects it by matching Id and shows the edit menu.
+            // Clicking empty space clears the selection and shows the add menu. The search is by Id
+            // rather than reference because a row may have been replaced by an incoming update.
             object obj = CtrlHelper.GetElementFromPoint((ItemsControl)sender, e.GetPosition((ItemsControl)sender));
             if (obj != null && obj is DeviceModel)
             {
@@ -106,6 +104,9 @@ namespace Norsavo.LabManageSystem.UI.View
                     if ((dgTable.Items[i] as DeviceModel).Id == (obj as DeviceModel).Id)
                     {
                         dgTable.SelectedIndex = i;
+                        SelectDevice = dgTable.Items[i] as DeviceModel;
+                        CreateContextMenuItems();
+                        ShowEditMenu();
                         return;
                     }
                 }
@@ -113,6 +114,8 @@ namespace Norsavo.LabManageSystem.UI.View
             else
             {
                 dgTable.SelectedIndex = -1;
+                CreateContextMenuItems();
+                ShowAddMenu();
             }
         }
 
@@ -175,10 +178,9 @@ namespace Norsavo.LabManageSystem.UI.View
         private bool HasEditAuth()
         {
             // Admins may edit any device. Lab teachers may edit only devices whose ChargerId
-            // matches the current user's Id. SelectDevice is dereferenced here, so for a lab
-            // teacher who is not an admin, calling this with no selection throws.
+            // matches the current user's Id; with no selection a lab teacher may edit nothing.
             return  Cache.CurrentUserAuthority.IsAdmin ||
-                    (Cache.CurrentUserAuthority.IsLabTeacher && SelectDevice.ChargerId == Cache.CurrentUser.Id);
+                    (Cache.CurrentUserAuthority.IsLabTeacher && SelectDevice != null && SelectDevice.ChargerId == Cache.CurrentUser.Id);
         }
 
         private List<ContextMenuModel> ShowAddMenu()
@@ -299,6 +301,8 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private void ViewDevice()
         {
+            if (SelectDevice != null)
+                vm.ShowDetailDialog(SelectDevice);
         }
         private void SearchByFilter()
         {

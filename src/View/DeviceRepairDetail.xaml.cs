@@ -84,6 +84,7 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private void Save()
         {
+            BindData();
             VM.AddOrUpdateRepairRecord();
         }
 

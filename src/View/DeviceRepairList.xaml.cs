@@ -142,8 +142,8 @@ namespace Norsavo.LabManageSystem.UI.View
         }
 
         /// <summary>
-        /// A right click selects the row under the pointer before any menu opens. The row is found
-        /// by matching Id, and a click off the rows clears the selection.
+        /// A right click selects the row under the pointer before its menu opens. The row is found
+        /// by matching Id, and a click off the rows clears the selection and offers only 新建.
         /// </summary>
         private void dgTable_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
@@ -158,10 +158,14 @@ namespace Norsavo.LabManageSystem.UI.View
                         break;
                     }
                 }
+                CreateContextMenuItems();
+                CreateEditContextMenu(CurrentModel);
             }
             else
             {
                 dgTable.SelectedIndex = -1;
+                CreateContextMenuItems();
+                CreateAddContextMenu();
             }
         }
 
@@ -188,9 +192,8 @@ namespace Norsavo.LabManageSystem.UI.View
         private bool HasEditAuth()
         {
             // A lab teacher may edit or delete only their own request, and only while its status
-            // is 0 (pending). An admin always may. CurrentModel must be non-null here, so callers
-            // check it first.
-            return (Cache.CurrentUserAuthority.IsLabTeacher && CurrentModel.ApplyerName == Cache.CurrentUser.UserName && CurrentModel.ApproveStatusId == 0) || 
+            // is 0 (pending). An admin always may. With no row selected a lab teacher may not.
+            return (Cache.CurrentUserAuthority.IsLabTeacher && CurrentModel != null && CurrentModel.ApplyerName == Cache.CurrentUser.UserName && CurrentModel.ApproveStatusId == 0) || 
                 Cache.CurrentUserAuthority.IsAdmin;
         }
 

@@ -172,8 +172,6 @@ namespace Norsavo.LabManageSystem.UI.View {
 
 		#region 右键点击处理事件
 		private void dgTable_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e) {
-			// 构建菜单项
-			this.CreateContextMenuItems();
 			var temp = CtrlHelper.GetElementFromPoint(sender as ItemsControl, e.GetPosition(sender as ItemsControl));
 			if(temp != null && temp is LabBookingModel) {
 				// Right-clicking does not select a row by itself, so the clicked model is matched
@@ -185,11 +183,16 @@ namespace Norsavo.LabManageSystem.UI.View {
 						break;
 					}
 				}
+				// 构建菜单项: after the selection, so their visibility follows the clicked row
+				this.CreateContextMenuItems();
+				this.CreateEditContextMenu();
 			}
 			else {
 				// A right click on empty space clears the selection, so no action can run against
 				// a row that was selected earlier.
 				this.dgTable.SelectedIndex = -1;
+				this.CreateContextMenuItems();
+				this.CreateAddContextMenu();
 			}
 		}
 

@@ -40,6 +40,8 @@ namespace Norsavo.LabManageSystem.UI.View
             this.InitFullSreenWindowStyle();
             InitTopAppBar();
             RegisterMessage();
+            searchCtrl.Search = vm.LoadByFilter;
+            searchCtrl.CloseCtrlAction = () => { searchParamterFlyout.IsOpen = false; };
         }
 
         /// <summary>
@@ -49,8 +51,8 @@ namespace Norsavo.LabManageSystem.UI.View
         {
             UserAuthority auth = Cache.CurrentUserAuthority;
             topAppBar.tbTitle.Text = "实验室管理";
-            // All top bar actions are hidden, leaving only the title and close.
-            topAppBar.btnSearch.Visibility = System.Windows.Visibility.Collapsed;
+            // Add, edit and delete are hidden: they are reached from the right-click menu.
+            topAppBar.SearchAction = () => { searchParamterFlyout.IsOpen = true; };
             topAppBar.btnAdd.Visibility = System.Windows.Visibility.Collapsed;
             topAppBar.btnDelete.Visibility = System.Windows.Visibility.Collapsed;
             topAppBar.btnEdit.Visibility = System.Windows.Visibility.Collapsed;
@@ -102,8 +104,8 @@ namespace Norsavo.LabManageSystem.UI.View
         private bool HasEditAuth()
         {
             // Administrators may change any lab. Lab teachers may change only labs whose Teacher
-            // equals their own user name.
-            return (Cache.CurrentUserAuthority.IsAdmin || (Cache.CurrentUserAuthority.IsLabTeacher && SelectLab.Teacher == Cache.CurrentUser.UserName));
+            // equals their own user name; with no lab selected they may change none.
+            return (Cache.CurrentUserAuthority.IsAdmin || (Cache.CurrentUserAuthority.IsLabTeacher && SelectLab != null && SelectLab.Teacher == Cache.CurrentUser.UserName));
         }
 
         
@@ -113,8 +115,9 @@ namespace Norsavo.LabManageSystem.UI.View
         private void dgTable_PreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Hit-tests the row under the cursor. The row is then found by Id rather than by
-            // reference. A click off any lab clears the selection, and a lab whose Id is not in
-            // Items leaves the selection unchanged.
+            // reference, selected and given the edit menu. A click off any lab clears the
+            // selection and shows the add menu, and a lab whose Id is not in Items leaves the
+            // selection unchanged.
             object item = CtrlHelper.GetElementFromPoint(sender as ItemsControl, e.GetPosition((ItemsControl)sender));
             if (item != null && item is LabModel)
             {
@@ -123,12 +126,17 @@ namespace Norsavo.LabManageSystem.UI.View
                     if ((dgTable.Items[i] as LabModel).Id == (item as LabModel).Id)
                     {
                         dgTable.SelectedIndex = i;
+                        SelectLab = dgTable.Items[i] as LabModel;
+                        CreateContextMenuItems();
+                        ShowEditMenu();
                         return;
                     }
                 }
                 return;
             }
             dgTable.SelectedIndex = -1;
+            CreateContextMenuItems();
+            ShowAddMenu();
         }
 
         private void dgTable_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -74,12 +74,13 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private void LoginWithSave()
         {
-            txtLoginName.Text = "admin";
-            txtPsd.Password = "PASSWORD_PLACEHOLDER";
+            txtLoginName.Text = ConfigurationManager.AppSettings["loginName"];
+            txtPsd.Password = ConfigurationManager.AppSettings["psd"];
 
             //自动登录
             if (txtLoginName.Text.Length > 0)
             {
+                cbIsAutoLogin.IsChecked = true;
                 vm.Login(txtLoginName.Text, txtPsd.Password, cbIsAutoLogin.IsChecked.Value);
             }
         }

@@ -26,8 +26,9 @@ namespace Norsavo.LabManageSystem.UI.View
             this.DataContext = vm;
         }
 
-        private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
+        private async void MetroWindow_Loaded(object sender, RoutedEventArgs e)
         {
+            tbNotifyCount.Text = (await new LabBookingListViewModel().LoadUnReadLabBookingCount()).ToString();
         }
 
         private void InitIcon()
@@ -69,9 +70,21 @@ namespace Norsavo.LabManageSystem.UI.View
                     DeviceInfoList win = new DeviceInfoList();
                     win.Show();
                     break;
+                case "设备维修管理":
+                    new DeviceRepairList().Show();
+                    break;
+                case "设备借用管理":
+                    new DeviceBorrowList().Show();
+                    break;
                 case "实验室管理":
                     LabInfoList win1 = new LabInfoList();
                     win1.Show();
+                    break;
+                case "实验室预约管理":
+                    new LabBookingList().Show();
+                    break;
+                case "实验课表管理":
+                    new ScheduleList().Show();
                     break;
                 case "用户管理":
                     UserList win2 = new UserList();

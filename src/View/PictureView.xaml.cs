@@ -23,6 +23,7 @@ namespace Norsavo.LabManageSystem.UI.View
                 };
                 await this.ShowMessageAsync(e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, metroDialogSettings);
             });
+            this.Closed += (s, e) => GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister(this);
         }
 
         /// <summary>

@@ -171,16 +171,14 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             List<DevicePicDTO> devicePicList = GenerateUpdateDevicePic();
             if (devicePicList.Count > 0)
             {
-                // HasPic is set only from whether this save uploads new pictures. Pictures kept
-                // from earlier saves do not count.
-                Device.HasPic = true;
                 await DoBusyWork(async () =>
                     {
                         await deviceWebService.AddDevicePic(Device.Id.Value, devicePicList);
                     });
             }
-            else
-                Device.HasPic = false;
+            // The device has pictures while any picture, kept from earlier saves or new, is not
+            // deleted.
+            Device.HasPic = DevicePicList.Exists(p => !p.IsDeleted);
             // Sent only after both picture steps have finished.
             Messenger.Default.Send(Device);
             Messenger.Default.Send(new CloseWindowMessage());

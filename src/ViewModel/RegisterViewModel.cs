@@ -163,6 +163,8 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
                 Messenger.Default.Send(new ChangePsdErrorInfo(result.Error));
                 return;
             }
+            // ChangePsd checks the old password against the cached user.
+            Cache.CurrentUser.LoginPsd = psd;
             if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings["psd"]))
             {
                 Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);

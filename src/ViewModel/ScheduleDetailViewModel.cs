@@ -310,7 +310,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
                 FileHelper.SaveFile(filePath, response.Data);
             }
             // 去掉只读和隐藏属性
-            File.SetAttributes(filePath, ~(FileAttributes.ReadOnly | FileAttributes.Hidden));
+            File.SetAttributes(filePath, File.GetAttributes(filePath) & ~(FileAttributes.ReadOnly | FileAttributes.Hidden));
             // 打开Excel并修改
             Process.Start(filePath);
         }

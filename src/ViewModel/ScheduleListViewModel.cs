@@ -131,9 +131,8 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             var result = await DoBusyWork<ResponseResult>(async () =>
             {
                 // Id must have a value here; Value throws if the model was never assigned one. The
-                // file names and local path are passed so the server side can remove the related
-                // files too.
-                return await webService.DeleteSchedule(model.Id.Value, model.ScheduleFileName, model.LocalTaskFilePath);
+                // two file names are passed so the server side can remove the related files too.
+                return await webService.DeleteSchedule(model.Id.Value, model.ScheduleFileName, model.TaskFileName);
             });
             if (result.Error != null)
             {

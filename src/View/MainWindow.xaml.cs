@@ -71,20 +71,24 @@ namespace Norsavo.LabManageSystem.UI.View
                     win.Show();
                     break;
                 case "设备维修管理":
-                    new DeviceRepairList().Show();
+                    DeviceRepairList win3 = new DeviceRepairList();
+                    win3.Show();
                     break;
                 case "设备借用管理":
-                    new DeviceBorrowList().Show();
+                    DeviceBorrowList win4 = new DeviceBorrowList();
+                    win4.Show();
                     break;
                 case "实验室管理":
                     LabInfoList win1 = new LabInfoList();
                     win1.Show();
                     break;
                 case "实验室预约管理":
-                    new LabBookingList().Show();
+                    LabBookingList win5 = new LabBookingList();
+                    win5.Show();
                     break;
                 case "实验课表管理":
-                    new ScheduleList().Show();
+                    ScheduleList win6 = new ScheduleList();
+                    win6.Show();
                     break;
                 case "用户管理":
                     UserList win2 = new UserList();

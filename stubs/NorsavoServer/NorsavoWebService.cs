@@ -120,7 +120,7 @@ namespace NorsavoServer
         public CommonResultOfListOfConfigDTO LoadConfig() => Run(() => new CommonResultOfListOfConfigDTO { Data = configs.ToArray() });
 
         // Devices
-        public IEnumerable<DeviceInfoDTO> Devices()
+        public DeviceInfoDTO[] Devices()
         {
             lock (sync)
             {
@@ -130,7 +130,7 @@ namespace NorsavoServer
             }
         }
 
-        public CommonResultOfListOfDeviceInfoDTO LoadDevice() => new CommonResultOfListOfDeviceInfoDTO { Data = Devices().ToArray() };
+        public CommonResultOfListOfDeviceInfoDTO LoadDevice() => new CommonResultOfListOfDeviceInfoDTO { Data = Devices() };
 
         /// <summary>-1, an empty or a null filter matches any device.</summary>
         public CommonResultOfListOfDeviceInfoDTO LoadDeviceByFilter(int chargerId, string year, string place, string lowUnitPrice, string heightUnitPrice)
@@ -223,7 +223,7 @@ namespace NorsavoServer
         public CommonResult DeleteBorrowRecord(int id) => Run(() => Remove(borrows, new[] { id }, b => b.Id, "借用记录"));
 
         // Labs
-        public IEnumerable<LabDTO> Labs()
+        public LabDTO[] Labs()
         {
             lock (sync)
             {
@@ -233,7 +233,7 @@ namespace NorsavoServer
             }
         }
 
-        public CommonResultOfListOfLabDTO LoadLab() => new CommonResultOfListOfLabDTO { Data = Labs().ToArray() };
+        public CommonResultOfListOfLabDTO LoadLab() => new CommonResultOfListOfLabDTO { Data = Labs() };
 
         /// <summary>Labs with a course and an experiment whose names contain the filters; empty matches any.</summary>
         public CommonResultOfListOfLabDTO LoadLabByFilter(string course, string experiment) => new CommonResultOfListOfLabDTO
@@ -373,10 +373,10 @@ namespace NorsavoServer
         /// <summary>A file is replaced only when its bytes are sent.</summary>
         public CommonResult UpdateSchedule(ScheduleDTO schedule) => Run(() =>
         {
-            if (schedules.All(s => s.Id != schedule.Id))
-                return Fail<CommonResult>($"课表（编号 {schedule.Id}）不存在");
-            StoreFiles(schedule);
-            return Replace(schedules, schedule, s => s.Id, "课表");
+            var result = Replace(schedules, schedule, s => s.Id, "课表");
+            if (result.Code == ResultCode.Success)
+                StoreFiles(schedule);
+            return result;
         });
 
         public CommonResult DeleteSchedule(int id, string scheduleFileName, string taskFileName) => Run(() =>

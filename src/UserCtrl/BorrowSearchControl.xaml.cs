@@ -22,13 +22,19 @@ namespace Norsavo.LabManageSystem.UI.UserCtrl
             InitializeComponent();
             cbStatus.InitStyle(new ApproveStateSelection());
             cbRetStatus.InitStyle(new BorrowStatusList());
+
+            // Non-admins cannot choose a borrower. Their searches always use their own name.
+            if (!Cache.CurrentUserAuthority.IsAdmin)
+            {
+                spUser.Visibility = Visibility.Collapsed;
+            }
         }
 
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
             // Both status filters are passed as raw SelectedIndex values, which are -1 when
             // nothing is selected.
-            Search(txtUser.Text, cbStatus.SelectedIndex, cbRetStatus.SelectedIndex);
+            Search(Cache.CurrentUserAuthority.IsAdmin ? txtUser.Text : Cache.CurrentUser.UserName, cbStatus.SelectedIndex, cbRetStatus.SelectedIndex);
             CloseCtrlAction();
         }
 

@@ -30,6 +30,7 @@ namespace Norsavo.LabManageSystem.UI.View
 			this.RegisterMessage();
 			CustomExtension.InitDialogWindowStyle(this);
 			base.DataContext = this.vm;
+			base.Closed += delegate { Messenger.Default.Unregister(this); };
 		}
 		private void RegisterMessage()
 		{

@@ -111,7 +111,15 @@ namespace Norsavo.LabManageSystem.UI.View
         }
 
         /// <summary>
-        /// An admin approves; the applicant edits an own record while it is pending.
+        /// An admin always may; the applicant only while the record is pending.
+        /// </summary>
+        private bool HasEditAuth()
+        {
+            return Cache.CurrentUserAuthority.IsAdmin || (CurrentModel.ApplyerId == Cache.CurrentUser.Id && CurrentModel.ApproveStatus == 0);
+        }
+
+        /// <summary>
+        /// An admin approves a pending record; the applicant edits an own record while it is pending.
         /// </summary>
         private async void Edit()
         {
@@ -119,11 +127,17 @@ namespace Norsavo.LabManageSystem.UI.View
             {
                 return;
             }
-            if (Cache.CurrentUserAuthority.IsAdmin)
+            if (Cache.CurrentUserAuthority.IsAdmin && CurrentModel.ApproveStatus != 0)
+            {
+                await this.ShowMessageAsync("温馨提示", string.Format("您已 “{0}” 对设备 “{1}” 的借用申请审批，无法重复审批",
+                    ConvertHelper.ApproveStatusConverter(CurrentModel.ApproveStatus), CurrentModel.DeviceName),
+                    MessageDialogStyle.Affirmative, new MetroDialogSettings { AffirmativeButtonText = "确定" });
+            }
+            else if (Cache.CurrentUserAuthority.IsAdmin)
             {
                 ShowDetail(BorrowViewStatus.Approve);
             }
-            else if (CurrentModel.ApplyerId == Cache.CurrentUser.Id && CurrentModel.ApproveStatus == 0)
+            else if (HasEditAuth())
             {
                 ShowDetail(BorrowViewStatus.Edit);
             }
@@ -138,6 +152,12 @@ namespace Norsavo.LabManageSystem.UI.View
         {
             if (CurrentModel == null)
             {
+                return;
+            }
+            if (!HasEditAuth())
+            {
+                await this.ShowMessageAsync("温馨提示", string.Format("您无法删除对设备 “{0}” 的借用申请，您不是申请人 或 该申请已被审批", CurrentModel.DeviceName),
+                    MessageDialogStyle.Affirmative, new MetroDialogSettings { AffirmativeButtonText = "确定" });
                 return;
             }
             var result = await this.ShowMessageAsync("温馨提示", string.Format("您确认要删除 “{0}” 对设备 “{1}” 的借用申请吗？", CurrentModel.ApplyerName, CurrentModel.DeviceName),

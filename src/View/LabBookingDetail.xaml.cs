@@ -291,8 +291,10 @@ namespace Norsavo.LabManageSystem.UI.View
                 {
                     VM.LabBooking.LabId = labComboxCtrl.SelectModel.Id.Value;
                     VM.LabBooking.LabName = labComboxCtrl.SelectModel.Name;
-                    VM.LabBooking.CourseName = (cbCourse.SelectedItem as LabCourseModel).CourseName;
-                    VM.LabBooking.Experiment = (cbExperiment.SelectedItem as LabExperimentModel).ExperimentName;
+                    if (cbCourse.SelectedIndex != -1)
+                        VM.LabBooking.CourseName = (cbCourse.SelectedItem as LabCourseModel).CourseName;
+                    if (cbExperiment.SelectedIndex != -1)
+                        VM.LabBooking.Experiment = (cbExperiment.SelectedItem as LabExperimentModel).ExperimentName;
                     VM.LabBooking.Section = GetSelectSection();
                     VM.LabBooking.CourseTime = txtCourseDate.SelectedDate.Value.ToShortDateString();
                     VM.AddOrUpdate();

@@ -8,6 +8,7 @@ using Norsavo.LabManageSystem.UI.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace Norsavo.LabManageSystem.UI.View
 {
@@ -33,13 +34,18 @@ namespace Norsavo.LabManageSystem.UI.View
             {
                 await this.ShowMessageAsync(e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, new MetroDialogSettings { AffirmativeButtonText = "确定" });
             });
+            Messenger.Default.Register<PicViewErrorInfo>(this, async e =>
+            {
+                await this.ShowMessageAsync(e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, new MetroDialogSettings { AffirmativeButtonText = "确定" });
+            });
             Messenger.Default.Register<CloseWindowMessage>(this, e => this.Close());
         }
 
         private void MetroWindow_Loaded(object sender, RoutedEventArgs e)
         {
             // VM.Lab is set by the caller before the window shows: a new lab, or a clone to edit.
-            colCourse.ItemsSource = VM.Lab.CourseList;
+            // Its own view of the courses, so the course grid's new-row placeholder is not offered here.
+            colCourse.ItemsSource = new ListCollectionView(VM.Lab.CourseList);
             userCb.Load(VM.Lab.Id.HasValue ? VM.Lab.Teacher : Cache.CurrentUser.UserName, Convert.ToInt32(UserTypeEnum.LabTeacher));
             picListCtrl.Load(PictureType.Lab, VM.Lab.Id ?? 0, true);
         }

@@ -36,18 +36,19 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private async void Login_Loaded(object sender, RoutedEventArgs e)
         {
-            await LoadConfig();
-
-            LoginWithSave();
+            if (await LoadConfig())
+                LoginWithSave();
         }
 
         /// <summary>
         /// 检查版本
         /// </summary>
-        private async Task LoadConfig()
+        /// <returns>客户端可继续使用时为true</returns>
+        private async Task<bool> LoadConfig()
         {
             List<ConfigModel> configList = await vm.LoadConfig();
-            int serverVersion = Convert.ToInt32(configList.Find(i => i.Key == "version").Value.Replace(".", ""));
+            string serverVersionText = configList.Find(i => i.Key == "version").Value;
+            int serverVersion = Convert.ToInt32(serverVersionText.Replace(".", ""));
             int curVersion = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["version"].Replace(".", ""));
             if (serverVersion > curVersion)
             {
@@ -63,13 +64,15 @@ namespace Norsavo.LabManageSystem.UI.View
                     System.Diagnostics.Process.Start(downloadUri.AbsoluteUri);
                 }
                 this.Close();
+                return false;
             }
 
             //save
             System.Configuration.Configuration cfg = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None);
-            cfg.AppSettings.Settings["version"].Value = serverVersion.ToString();
+            cfg.AppSettings.Settings["version"].Value = serverVersionText;
             cfg.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
+            return true;
         }
 
         private void LoginWithSave()

@@ -105,6 +105,11 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
                 // may be a new one if a load finished while the delete was running.
                 BorrowList.Remove(model);
             }
+            else
+            {
+                // 显示错误信息
+                GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(result.Error);
+            }
         }
     }
 }

@@ -73,13 +73,15 @@ namespace NorsavoServer
             return new CommonResult();
         }
 
+        /// <summary>Removes the items with these ids; an unknown id fails before anything is removed.</summary>
         private CommonResult Remove<T>(List<T> list, IEnumerable<int> ids, Func<T, int> id, string what)
         {
             foreach (int one in ids)
             {
-                if (list.RemoveAll(i => id(i) == one) == 0)
+                if (!list.Any(i => id(i) == one))
                     return Fail<CommonResult>($"{what}（编号 {one}）不存在");
             }
+            list.RemoveAll(i => ids.Contains(id(i)));
             return new CommonResult();
         }
 
@@ -324,8 +326,10 @@ namespace NorsavoServer
 
         public CommonResult DeleteLabBookings(int[] ids) => Run(() =>
         {
-            bookingDates.RemoveAll(d => ids.Contains(d.BookingId));
-            return Remove(bookings, ids, b => b.Id, "实验室预约");
+            var result = Remove(bookings, ids, b => b.Id, "实验室预约");
+            if (result.Code == ResultCode.Success)
+                bookingDates.RemoveAll(d => ids.Contains(d.BookingId));
+            return result;
         });
 
         /// <summary>The lab's approved dates from today on.</summary>

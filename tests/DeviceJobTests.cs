@@ -103,11 +103,15 @@ namespace Norsavo.LabManageSystem.UI.Tests
 
             var devices = await service.LoadDevice();
             var login = await new UserWebService().Login("admin", "admin");
+            var schedules = await new ScheduleWebService().LoadAllSchedule();
+            var bookingDelete = await new LabBookingWebServcie().DeleteLabBookings(new List<int> { 1 });
 
             Assert.Null(devices.Data);
             Assert.Equal("获取设备信息", devices.Error.ErrorTitle);
             Assert.Equal(Common.Constants.Error_Login, login.Error.ErrorTitle);
             Assert.False(string.IsNullOrEmpty(login.Error.ErrorDetail));
+            Assert.Equal("服务器连接异常，请联系管理员", schedules.Error.ErrorDetail);
+            Assert.Equal(Common.Constants.Error_DelLabBooking, bookingDelete.Error.ErrorTitle);
         }
     }
 }

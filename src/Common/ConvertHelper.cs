@@ -1,5 +1,8 @@
 using Norsavo.LabManageSystem.UI.Model;
+using System;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Media.Imaging;
 
 namespace Norsavo.LabManageSystem.UI.Common
@@ -30,6 +33,32 @@ namespace Norsavo.LabManageSystem.UI.Common
         public static byte[] FileToBytes(string filePath)
         {
             return File.ReadAllBytes(filePath);
+        }
+
+        /// <summary>
+        /// The auto-login password is saved in the config file encrypted for the current Windows user.
+        /// </summary>
+        public static string ProtectPsd(string psd)
+        {
+            return Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(psd), null, DataProtectionScope.CurrentUser));
+        }
+
+        /// <summary>
+        /// An empty value stays empty, and a password that an earlier version saved in plain text is
+        /// returned as it is; the next login saves it encrypted.
+        /// </summary>
+        public static string UnprotectPsd(string savedPsd)
+        {
+            if (string.IsNullOrEmpty(savedPsd))
+                return savedPsd;
+            try
+            {
+                return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(savedPsd), null, DataProtectionScope.CurrentUser));
+            }
+            catch (Exception e) when (e is FormatException || e is CryptographicException)
+            {
+                return savedPsd;
+            }
         }
     }
 }

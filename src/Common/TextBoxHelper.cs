@@ -6,14 +6,15 @@ namespace Norsavo.LabManageSystem.UI.Common
     {
 
         /// <summary>
-        /// Callers pass the TextBox as object; the text is only written when it is already empty.
+        /// Callers pass the TextBox as object; an empty box pushes its empty text to its binding's
+        /// source, so the view model's validation sees a field that was never typed into.
         /// </summary>
         public static void SetEmptyValue(this object textBox)
         {
             var box = textBox as TextBox;
             if (box.Text.Length == 0)
             {
-                box.Text = string.Empty;
+                box.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             }
         }
     }

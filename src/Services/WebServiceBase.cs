@@ -154,7 +154,7 @@ namespace Norsavo.LabManageSystem.UI.Services
         /// <param name="func"></param>
         /// <param name="p"></param>
         /// <returns></returns>
-        public async Task<T> RequestWithParam<T>(Func<int, T> func, int p)
+        public async Task<T> RequestWithParam<T>(Func<int, T> func, int p) where T : CommonResult, new()
         {
             try
             {
@@ -164,7 +164,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return default(T);
+                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
             }
         }
 
@@ -175,19 +175,18 @@ namespace Norsavo.LabManageSystem.UI.Services
         /// <typeparam name="T"></typeparam>
         /// <param name="func"></param>
         /// <returns></returns>
-        public async Task<T> Request<T>(Func<T> func)
+        public async Task<T> Request<T>(Func<T> func) where T : CommonResult, new()
         {
             try
             {
                 // Any exception thrown by func is rethrown at the await and caught below. The
-                // caller gets default(T) instead, which is null for reference types and 0 or false
-                // for value types, so a failed call looks the same as a call that really returned
-                // the default.
+                // caller then gets a result with the ConnectErr code, which maps to the connection
+                // error, instead of a reply that never came.
                 return await Task.Factory.StartNew(() => func.Invoke());
             }
             catch (Exception ex)
             {
-                return default(T);
+                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
             }
         }
 
@@ -195,7 +194,7 @@ namespace Norsavo.LabManageSystem.UI.Services
         /// Overload for a single argument of any type. The argument is captured when the method is
         /// called, and the delegate runs on a task scheduled by Task.Factory.StartNew.
         /// </summary>
-        public async Task<T> RequestWithParam<T, X>(Func<X, T> func, X p)
+        public async Task<T> RequestWithParam<T, X>(Func<X, T> func, X p) where T : CommonResult, new()
         {
             try
             {
@@ -203,12 +202,12 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return default(T);
+                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
             }
         }
 
 
-        public async Task<T> RequestWithParam<T, X, Y>(Func<X, Y, T> func, X p, Y p1)
+        public async Task<T> RequestWithParam<T, X, Y>(Func<X, Y, T> func, X p, Y p1) where T : CommonResult, new()
         {
             try
             {
@@ -216,11 +215,11 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return default(T);
+                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
             }
         }
 
-        public async Task<T> RequestWithParam<T, X, Y, Z>(Func<X, Y, Z, T> func, X p, Y p1, Z p2)
+        public async Task<T> RequestWithParam<T, X, Y, Z>(Func<X, Y, Z, T> func, X p, Y p1, Z p2) where T : CommonResult, new()
         {
             try
             {
@@ -228,11 +227,11 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return default(T);
+                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
             }
         }
 
-        public async Task<T> RequestWithParam<T, X, Y, Z, A>(Func<X, Y, Z, A, T> func, X p1, Y p2, Z p3, A p4)
+        public async Task<T> RequestWithParam<T, X, Y, Z, A>(Func<X, Y, Z, A, T> func, X p1, Y p2, Z p3, A p4) where T : CommonResult, new()
         {
             try
             {
@@ -240,7 +239,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return default(T);
+                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
             }
         }
     }

@@ -44,9 +44,9 @@ namespace Norsavo.LabManageSystem.UI.UserCtrl
                 cbLabInfo.SelectedIndex = -1;
                 if (SelectId.HasValue)
                 {
-                    // The index comes from labResult.Data. FindIndex returns -1 when SelectId is
-                    // absent, which leaves nothing selected.
-                    cbLabInfo.SelectedIndex = labResult.Data.FindIndex(lab => lab.Id == SelectId);
+                    // The lab itself is selected, so a default item inserted at 0 does not shift it.
+                    // Find returns null when SelectId is absent, which leaves nothing selected.
+                    cbLabInfo.SelectedItem = labResult.Data.Find(lab => lab.Id == SelectId);
                 }
                 cbLabInfo.IsDropDownOpen = false;
             }

@@ -348,7 +348,10 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private async System.Threading.Tasks.Task LoadLabApprovedBookingDate(int labId)
         {
-            allAppoved = await VM.LoadApproveBookingDate(labId.ToString());
+            var approved = await VM.LoadApproveBookingDate(labId.ToString());
+            // A load for a lab that is no longer selected finishes too late to count.
+            if (labComboxCtrl.SelectModel.Id == labId)
+                allAppoved = approved ?? new List<BookingDateModel>();
         }
 
         private void txtCourseDate_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
@@ -419,6 +422,10 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private void cbSection_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Clearing the list on a lab change also changes the selection.
+            if (cbSection.ItemsSource == null)
+                return;
+
             var s = GetSelectSection();
             if (s != null)
                 cbSection.Text = "第" + s + "节";

@@ -78,7 +78,7 @@ namespace Norsavo.LabManageSystem.UI.View
         private void LoginWithSave()
         {
             txtLoginName.Text = ConfigurationManager.AppSettings["loginName"];
-            txtPsd.Password = ConfigurationManager.AppSettings["psd"];
+            txtPsd.Password = Common.ConvertHelper.UnprotectPsd(ConfigurationManager.AppSettings["psd"]);
 
             //自动登录
             if (txtLoginName.Text.Length > 0)

@@ -156,25 +156,36 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
         }
 
         /// <summary>
-        /// Deletions are sent before uploads. Each request is skipped when its list is empty.
+        /// Deletions are sent before uploads. Each request is skipped when its list is empty, and a
+        /// failed one is shown with the dialog left open.
         /// </summary>
         private async void UpdateDevicePic()
         {
             List<string> deletePicIds = GenerateDeletePicIds();
             if (deletePicIds.Count > 0)
             {
-                await DoBusyWork(async () =>
+                ResponseResult result = await DoBusyWork(async () =>
                     {
-                        await deviceWebService.DeleteDevicePicByPicId(deletePicIds);
+                        return await deviceWebService.DeleteDevicePicByPicId(deletePicIds);
                     });
+                if (result.Error != null)
+                {
+                    Messenger.Default.Send(new DeviceDetailErrorInfo(result.Error));
+                    return;
+                }
             }
             List<DevicePicDTO> devicePicList = GenerateUpdateDevicePic();
             if (devicePicList.Count > 0)
             {
-                await DoBusyWork(async () =>
+                ResponseResult result = await DoBusyWork(async () =>
                     {
-                        await deviceWebService.AddDevicePic(Device.Id.Value, devicePicList);
+                        return await deviceWebService.AddDevicePic(Device.Id.Value, devicePicList);
                     });
+                if (result.Error != null)
+                {
+                    Messenger.Default.Send(new DeviceDetailErrorInfo(result.Error));
+                    return;
+                }
             }
             // The device has pictures while any picture, kept from earlier saves or new, is not
             // deleted.

@@ -79,7 +79,12 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             //如果审批通过添加信息到预约日期中
             if (LabBooking.ApproveStatus == 1)
             {
-                await AddBookingDate();
+                ResponseResult dateResult = await AddBookingDate();
+                if (dateResult.Error != null)
+                {
+                    Messenger.Default.Send<LabBookingDetailErrorInfo>(new LabBookingDetailErrorInfo(dateResult.Error));
+                    return;
+                }
             }
             // Close is sent before the booking is broadcast. Listeners receive the saved model,
             // including any Id assigned by Add.
@@ -87,7 +92,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
 			Messenger.Default.Send<LabBookingModel>(this.LabBooking);
         }
         //批准时添加预约日期
-        private async Task AddBookingDate()
+        private async Task<ResponseResult> AddBookingDate()
         {
            // Approval records one booking-date row per period listed in Section, all sharing the
            // booking's Id, lab and CourseTime. For example, a Section of "1,2,3" gives three rows
@@ -100,11 +105,10 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
                 // Update only runs when Id is non-null.
                 date.Add(new BookingDateModel() { BookingId=LabBooking.Id.Value, CourseDate=LabBooking.CourseTime,LabId=LabBooking.LabId,CourseSection=item});
             }
-            // The result of saving the dates is not checked. A failed save here still lets Update
-            // close the window and publish the booking.
-            await this.DoBusyWork(async () => 
+            // A failed save of the dates is returned, so Update shows it and keeps the window open.
+            return await this.DoBusyWork(async () => 
             {
-                await bookingDateService.AddBookingDate(date);
+                return await bookingDateService.AddBookingDate(date);
             });
             
         }

@@ -112,33 +112,41 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
 
         /// <summary>
         /// Runs after UpdateLab succeeded, so the record is already saved even if a photo call
-        /// fails; the results of both photo calls are not checked, and success is reported
-        /// regardless.
+        /// fails; a failed photo call is shown and success is not reported.
         /// </summary>
         private async void UpdatePic()
         {
             List<LabPicDTO> deletePicIds = GenerateDeletePicIds();
             if (deletePicIds.Count > 0)
             {
-              await DoBusyWork(async () =>
+              var result = await DoBusyWork(async () =>
               {
-                  await this.webService.DeleteLabPicByPicIds(deletePicIds);
+                  return await this.webService.DeleteLabPicByPicIds(deletePicIds);
               });
+              if (result.Error != null)
+              {
+                  Messenger.Default.Send(new LabDetailErrorInfo(result.Error));
+                  return;
+              }
             }
             // Only photos flagged IsNew are uploaded; existing ones are left as they are on the
             // server.
             List<LabPicModel> labPicList = LabPics.FindAll(p => p.IsNew);
             if (labPicList.Count > 0)
             {
-                await DoBusyWork(async () =>
+                var result = await DoBusyWork(async () =>
                 {
-                    await this.webService.AddLabPic(Lab.Id.Value, labPicList);
+                    return await this.webService.AddLabPic(Lab.Id.Value, labPicList);
                 });
+                if (result.Error != null)
+                {
+                    Messenger.Default.Send(new LabDetailErrorInfo(result.Error));
+                    return;
+                }
             }
 
-            // Counts every photo still in the list, including ones flagged IsDeleted, so a record
-            // whose photos were all deleted keeps HasPic true.
-            Lab.HasPic = LabPics.Count > 0;
+            // Photos flagged IsDeleted are gone from the server and do not count.
+            Lab.HasPic = LabPics.Exists(p => !p.IsDeleted);
             SendSuccessMessage();
         }
 

@@ -69,7 +69,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             //处理自动登录逻辑
             Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             cfa.AppSettings.Settings["loginName"].Value = isAutoLogin ? name : "";
-            cfa.AppSettings.Settings["psd"].Value = isAutoLogin ? psd : "";
+            cfa.AppSettings.Settings["psd"].Value = isAutoLogin ? ConvertHelper.ProtectPsd(psd) : "";
             cfa.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
             //保存成功后，先查询所有用户的信息，以便代课老师、实验员搜索

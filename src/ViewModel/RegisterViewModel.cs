@@ -28,7 +28,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
         {
             get
             {
-                if (string.IsNullOrEmpty(LoginName))
+                if (string.IsNullOrEmpty(LoginName) || string.IsNullOrEmpty(UserName) || string.IsNullOrEmpty(ValidCode))
                     return "Error";
                 else
                     return null;
@@ -168,7 +168,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings["psd"]))
             {
                 Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                cfa.AppSettings.Settings["psd"].Value = psd;
+                cfa.AppSettings.Settings["psd"].Value = ConvertHelper.ProtectPsd(psd);
                 cfa.Save(ConfigurationSaveMode.Modified);
                 ConfigurationManager.RefreshSection("appSettings");
             }

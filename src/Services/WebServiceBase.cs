@@ -164,7 +164,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
+                return new T { Code = ResultCode.ConnectErr };
             }
         }
 
@@ -186,7 +186,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
+                return new T { Code = ResultCode.ConnectErr };
             }
         }
 
@@ -202,7 +202,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
+                return new T { Code = ResultCode.ConnectErr };
             }
         }
 
@@ -215,7 +215,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
+                return new T { Code = ResultCode.ConnectErr };
             }
         }
 
@@ -227,7 +227,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
+                return new T { Code = ResultCode.ConnectErr };
             }
         }
 
@@ -239,7 +239,7 @@ namespace Norsavo.LabManageSystem.UI.Services
             }
             catch (Exception ex)
             {
-                return new T { Code = ResultCode.ConnectErr, ErrorMsg = ex.Message };
+                return new T { Code = ResultCode.ConnectErr };
             }
         }
     }

@@ -68,7 +68,6 @@ namespace Norsavo.LabManageSystem.UI.Services
         /// </summary>
         protected ResponseResult<int> HandleResultWithIntReturn(CommonResultOfInt32 result, string errorTitle)
         {
-            var service = CreateWebService();
             ResponseResult<int> results = new ResponseResult<int>();
             if (result.Code == ResultCode.Success)
             {
@@ -90,7 +89,6 @@ namespace Norsavo.LabManageSystem.UI.Services
 
         protected ResponseResult HandleResultWithNoReturn(CommonResult result, string errorTitle)
         {
-            var service = CreateWebService();
             ResponseResult results = new ResponseResult();
             // Only a non-Success code produces an Error, so a null Error means success.
             if (result.Code != ResultCode.Success)

@@ -7,14 +7,8 @@ using Norsavo.LabManageSystem.UI.Messages;
 using Norsavo.LabManageSystem.UI.Model;
 using Norsavo.LabManageSystem.UI.ViewModel;
 using System;
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
-using System.Runtime.CompilerServices;
-using System.Security.Permissions;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Markup;
 
 namespace Norsavo.LabManageSystem.UI.View
 {
@@ -50,8 +44,7 @@ namespace Norsavo.LabManageSystem.UI.View
 		private async void btnSave_Click(object sender, RoutedEventArgs e)
 		{
 			string text = this.InputValid();
-			bool flag = text != null;
-			if (flag)
+			if (text != null)
 			{
 				MetroDialogSettings dialogSettings = new MetroDialogSettings
 				{
@@ -67,22 +60,19 @@ namespace Norsavo.LabManageSystem.UI.View
 		private string InputValid()
 		{
 			string result;
-			bool flag = !object.Equals(this.txtOldPsd.Password, Cache.CurrentUser.LoginPsd);
-			if (flag)
+			if (!object.Equals(this.txtOldPsd.Password, Cache.CurrentUser.LoginPsd))
 			{
 				result = "您输入的旧密码不正确，请重新输入";
 			}
 			else
 			{
-				bool flag2 = this.txtNewPsd.Password.Length == 0;
-				if (flag2)
+				if (this.txtNewPsd.Password.Length == 0)
 				{
 					result = "请输入您的新密码";
 				}
 				else
 				{
-					bool flag3 = !object.Equals(this.txtNewPsd.Password, this.txtReNewPsd.Password);
-					if (flag3)
+					if (!object.Equals(this.txtNewPsd.Password, this.txtReNewPsd.Password))
 					{
 						result = "您输入的两次密码不一样，请重新输入";
 					}

@@ -126,7 +126,7 @@ namespace Norsavo.LabManageSystem.UI.View
                 var navMsg = new MetroDialogSettings();
                 navMsg.AffirmativeButtonText = "确定";
 
-                var s = await this.ShowMessageAsync(e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, navMsg);
+                await this.ShowMessageAsync(e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, navMsg);
             });
             #endregion
 
@@ -226,13 +226,13 @@ namespace Norsavo.LabManageSystem.UI.View
             // cbLabInfo_SelectionChanged.
             if (VM.LabBooking.LabId == -1)
             {
-                var f = await this.ShowMessageAsync("温馨提示", "请选择预约实验室", MessageDialogStyle.Affirmative, setting);
+                await this.ShowMessageAsync("温馨提示", "请选择预约实验室", MessageDialogStyle.Affirmative, setting);
                 return;
             }
 
             if (txtCourseDate.SelectedDate == null)
             {
-                var s = await this.ShowMessageAsync("温馨提示", "请选择预约实验日期", MessageDialogStyle.Affirmative, setting);
+                await this.ShowMessageAsync("温馨提示", "请选择预约实验日期", MessageDialogStyle.Affirmative, setting);
                 return;
             }
             else
@@ -241,14 +241,14 @@ namespace Norsavo.LabManageSystem.UI.View
                 // also counts as past.
                 if (txtCourseDate.SelectedDate.Value < System.DateTime.Now)
                 {
-                    var s = await this.ShowMessageAsync("温馨提示", "您选择的预约实验日期为过去日期，请重新选择", MessageDialogStyle.Affirmative, setting);
+                    await this.ShowMessageAsync("温馨提示", "您选择的预约实验日期为过去日期，请重新选择", MessageDialogStyle.Affirmative, setting);
                     return;
                 }
             }
             VM.LabBooking.Section = GetSelectSection();
             if (string.IsNullOrEmpty(VM.LabBooking.Section))
             {
-                var s = await this.ShowMessageAsync("温馨提示", "请选择预约实验节次", MessageDialogStyle.Affirmative, setting);
+                await this.ShowMessageAsync("温馨提示", "请选择预约实验节次", MessageDialogStyle.Affirmative, setting);
                 return;
             }
 
@@ -273,7 +273,7 @@ namespace Norsavo.LabManageSystem.UI.View
             // been chosen yet.
             if (VM.LabBooking.ApproveStatus == 0)
             {
-                var s = await this.ShowMessageAsync("温馨提示", "请选择审批状态", MessageDialogStyle.Affirmative, setting);
+                await this.ShowMessageAsync("温馨提示", "请选择审批状态", MessageDialogStyle.Affirmative, setting);
                 return;
             }
             else

@@ -49,7 +49,6 @@ namespace Norsavo.LabManageSystem.UI.View
         /// </summary>
         private void InitTopAppBar()
         {
-            UserAuthority auth = Cache.CurrentUserAuthority;
             topAppBar.tbTitle.Text = "实验室管理";
             // Add, edit and delete are hidden: they are reached from the right-click menu.
             topAppBar.SearchAction = () => { searchParamterFlyout.IsOpen = true; };

@@ -67,32 +67,25 @@ namespace Norsavo.LabManageSystem.UI.View
             switch (li.Tag.ToString())
             {
                 case "实验设备管理":
-                    DeviceInfoList win = new DeviceInfoList();
-                    win.Show();
+                    new DeviceInfoList().Show();
                     break;
                 case "设备维修管理":
-                    DeviceRepairList win3 = new DeviceRepairList();
-                    win3.Show();
+                    new DeviceRepairList().Show();
                     break;
                 case "设备借用管理":
-                    DeviceBorrowList win4 = new DeviceBorrowList();
-                    win4.Show();
+                    new DeviceBorrowList().Show();
                     break;
                 case "实验室管理":
-                    LabInfoList win1 = new LabInfoList();
-                    win1.Show();
+                    new LabInfoList().Show();
                     break;
                 case "实验室预约管理":
-                    LabBookingList win5 = new LabBookingList();
-                    win5.Show();
+                    new LabBookingList().Show();
                     break;
                 case "实验课表管理":
-                    ScheduleList win6 = new ScheduleList();
-                    win6.Show();
+                    new ScheduleList().Show();
                     break;
                 case "用户管理":
-                    UserList win2 = new UserList();
-                    win2.Show();
+                    new UserList().Show();
                     break;
             }
             this.Close();
@@ -100,8 +93,7 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private void btnChangePsd_Click(object sender, RoutedEventArgs e)
         {
-            ChangePsd win = new ChangePsd();
-            win.ShowDialog();
+            new ChangePsd().ShowDialog();
         }
 
         private void btnUnLogin_Click(object sender, RoutedEventArgs e)
@@ -111,8 +103,7 @@ namespace Norsavo.LabManageSystem.UI.View
             cfg.AppSettings.Settings["psd"].Value = "";
             cfg.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
-            Login win = new Login();
-            win.Show();
+            new Login().Show();
             this.Close();
         }
         private async void Button_Click(object sender, RoutedEventArgs e)
@@ -126,8 +117,7 @@ namespace Norsavo.LabManageSystem.UI.View
 
         private void spNotify_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            LabBookingList win2 = new LabBookingList();
-            win2.Show();
+            new LabBookingList().Show();
             this.Close();
         }
 

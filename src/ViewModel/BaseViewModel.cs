@@ -56,8 +56,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
 
             try
             {
-                var retVal = await task();
-                return retVal;
+                return await task();
             }
             finally
             {

@@ -94,8 +94,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             {
                 // The cast of Id to int throws when Id holds no value, and that happens inside the
                 // busy work.
-                ResponseResult result = await webService.DeleteBorrowRecord((int)model.Id);
-                return result;
+                return await webService.DeleteBorrowRecord((int)model.Id);
 
             });
 

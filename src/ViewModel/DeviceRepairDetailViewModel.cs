@@ -60,8 +60,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
         {
             var responseResult = await DoBusyWork(async () =>
             {
-                var result = await webService.UpdateRepairRecord(RepairRecord);
-                return result;
+                return await webService.UpdateRepairRecord(RepairRecord);
             });
 
             if (responseResult.Error != null)
@@ -78,8 +77,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
         {
             var responseResult = await DoBusyWork(async () =>
             {
-                var result = await webService.AddRepairRecord(RepairRecord);
-                return result;
+                return await webService.AddRepairRecord(RepairRecord);
             });
 
             if (responseResult.Error != null)

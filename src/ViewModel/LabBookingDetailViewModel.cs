@@ -70,7 +70,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
 
         private async Task Update()
         {
-            ResponseResult result = await this.DoBusyWork(new Func<Task<ResponseResult>>(this.UpdateLabBooking));
+            ResponseResult result = await this.DoBusyWork(this.UpdateLabBooking);
             if (result.Error != null)
             {
                 Messenger.Default.Send<LabBookingDetailErrorInfo>(new LabBookingDetailErrorInfo(result.Error));
@@ -115,7 +115,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
 
         private async Task Add()
         {
-            var result = await base.DoBusyWork(new Func<Task<ResponseResult<int>>>(this.AddLabBooking));
+            var result = await base.DoBusyWork(this.AddLabBooking);
             if (result.Error != null)
             {
                 Messenger.Default.Send<LabBookingDetailErrorInfo>(new LabBookingDetailErrorInfo(result.Error));

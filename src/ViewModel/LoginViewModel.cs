@@ -55,10 +55,10 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
         public async void Login(string name, string psd, bool isAutoLogin)
         {
             //执行登录逻辑
-            ResponseResult<UserModel> responseResult = await DoBusyWork(new System.Func<Task<ResponseResult<UserModel>>>(async () =>
+            ResponseResult<UserModel> responseResult = await DoBusyWork(async () =>
             {
                 return await webService.Login(name, psd);
-            }));
+            });
             if (responseResult.Error != null)
             {
                 Messenger.Default.Send(responseResult.Error);

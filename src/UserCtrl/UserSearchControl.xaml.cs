@@ -29,9 +29,9 @@ namespace Norsavo.LabManageSystem.UI.UserCtrl
 
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
-            // The type is sent as the list index plus one, so the first entry gives 1. No
+            // The type is sent as the list index plus the first entry's code, LabTeacher (1). No
             // selection sends -1. Search and CloseCtrlAction must be assigned before a click.
-            this.Search(txtUser.Text, this.cbUserType.SelectedIndex > -1 ? (this.cbUserType.SelectedIndex + 1) : -1);
+            this.Search(txtUser.Text, this.cbUserType.SelectedIndex > -1 ? (this.cbUserType.SelectedIndex + (int)UserTypeEnum.LabTeacher) : -1);
             this.CloseCtrlAction();
         }
     }

@@ -31,22 +31,22 @@ namespace Norsavo.LabManageSystem.UI.View
         {
             Messenger.Default.Register<DeviceDetailErrorInfo>(this, async e =>
             {
-                var odlSetting = new MetroDialogSettings()
+                var dialogSettings = new MetroDialogSettings()
                 {
                     AffirmativeButtonText = "确定",
                 };
 
-                await DialogManager.ShowMessageAsync(this, e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, odlSetting);
+                await DialogManager.ShowMessageAsync(this, e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, dialogSettings);
             });
 
             Messenger.Default.Register<PicViewErrorInfo>(this, async e =>
             {
-                var odlSetting = new MetroDialogSettings()
+                var dialogSettings = new MetroDialogSettings()
                 {
                     AffirmativeButtonText = "确定",
                 };
 
-                await DialogManager.ShowMessageAsync(this, e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, odlSetting);
+                await DialogManager.ShowMessageAsync(this, e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, dialogSettings);
 
             });
 

@@ -47,16 +47,16 @@ namespace Norsavo.LabManageSystem.UI.View
         /// </summary>
         private async void cbLabInfo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var cm = labComboxCtrl.SelectModel;
-            if (cm.Id == -1)
+            var labInfo = labComboxCtrl.SelectModel;
+            if (labInfo.Id == -1)
                 return;
 
-            cbCourse.InitStyle(cm.CourseList);
+            cbCourse.InitStyle(labInfo.CourseList);
             // The stored course name is used for only one preselection. It is then cleared so that
             // later lab changes do not reselect it.
             if (VM.LabBooking.CourseName != null)
             {
-                cbCourse.SelectedItem = cm.CourseList.FirstOrDefault(i => i.CourseName == VM.LabBooking.CourseName);
+                cbCourse.SelectedItem = labInfo.CourseList.FirstOrDefault(i => i.CourseName == VM.LabBooking.CourseName);
                 VM.LabBooking.CourseName = null;
             }
 
@@ -69,7 +69,7 @@ namespace Norsavo.LabManageSystem.UI.View
 
             // Must finish before SetSectionDs. Otherwise periods already approved for this lab
             // would still be offered.
-            await LoadLabApprovedBookingDate(cm.Id.Value);
+            await LoadLabApprovedBookingDate(labInfo.Id.Value);
 
             // Only the first lab selection restores the booking's date and periods. Any later
             // change leaves the user to pick them again.
@@ -123,10 +123,10 @@ namespace Norsavo.LabManageSystem.UI.View
             // button.
             Messenger.Default.Register<LabBookingDetailErrorInfo>(this, async e =>
             {
-                var navMsg = new MetroDialogSettings();
-                navMsg.AffirmativeButtonText = "确定";
+                var setting = new MetroDialogSettings();
+                setting.AffirmativeButtonText = "确定";
 
-                await this.ShowMessageAsync(e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, navMsg);
+                await this.ShowMessageAsync(e.ErrorTitle, e.ErrorDetail, MessageDialogStyle.Affirmative, setting);
             });
             #endregion
 
@@ -278,16 +278,16 @@ namespace Norsavo.LabManageSystem.UI.View
             }
             else
             {
-                var setting1 = new MetroDialogSettings();
-                setting1.AffirmativeButtonText = "确定";
-                setting1.NegativeButtonText = "取消";
-                var s1 = await this.ShowMessageAsync("温馨提示", string.Format("您确认 {0} {1} 对实验室 “{2}” 于 “{3} 第{4}节” 的预约申请吗？（审批完成无法修改）",
+                var confirmSetting = new MetroDialogSettings();
+                confirmSetting.AffirmativeButtonText = "确定";
+                confirmSetting.NegativeButtonText = "取消";
+                var result = await this.ShowMessageAsync("温馨提示", string.Format("您确认 {0} {1} 对实验室 “{2}” 于 “{3} 第{4}节” 的预约申请吗？（审批完成无法修改）",
                     Norsavo.LabManageSystem.UI.Common.ConvertHelper.ApproveStatusConverter(VM.LabBooking.ApproveStatus), VM.LabBooking.Applicant,
                 VM.LabBooking.LabName, Convert.ToDateTime(VM.LabBooking.CourseTime).ToShortDateString(), VM.LabBooking.Section),
-                    MessageDialogStyle.AffirmativeAndNegative, setting1);
+                    MessageDialogStyle.AffirmativeAndNegative, confirmSetting);
 
                 // Only an explicit confirmation saves. Cancelling leaves the booking unchanged.
-                if (s1 == MessageDialogResult.Affirmative)
+                if (result == MessageDialogResult.Affirmative)
                 {
                     VM.LabBooking.LabId = labComboxCtrl.SelectModel.Id.Value;
                     VM.LabBooking.LabName = labComboxCtrl.SelectModel.Name;
@@ -316,12 +316,12 @@ namespace Norsavo.LabManageSystem.UI.View
         }
 
         /// <summary>
-        /// p is the status index. 0 clears and disables the comment box, 1 is green and 2 is red,
-        /// and both of those enable it. Other values change nothing.
+        /// status is the status index. 0 clears and disables the comment box, 1 is green and 2 is
+        /// red, and both of those enable it. Other values change nothing.
         /// </summary>
-        private void ChangeApproveStatusCtrlStyle(int p)
+        private void ChangeApproveStatusCtrlStyle(int status)
         {
-            switch (p)
+            switch (status)
             {
                 case 0:
                     cbStatus.Background = new System.Windows.Media.SolidColorBrush()

@@ -159,7 +159,7 @@ namespace Norsavo.LabManageSystem.UI.View {
 		}
 
 
-		#region lefy button down
+		#region left button down
 		private void dgTable_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e) {
 			var temp = CtrlHelper.GetElementFromPoint(sender as ItemsControl, e.GetPosition(sender as ItemsControl));
 			if(temp == null) {
@@ -292,10 +292,10 @@ namespace Norsavo.LabManageSystem.UI.View {
 
 			// Lab heads may delete any request; other users need HasEditAuth.
 			if(this.HasEditAuth() || Cache.CurrentUserAuthority.IsLabTeacher) {
-				var result1 = await this.ShowMessageAsync("温馨提示", string.Format("您确认要删除 {0} 对实验室 “{1}” 的预约申请吗？",
+				var result = await this.ShowMessageAsync("温馨提示", string.Format("您确认要删除 {0} 对实验室 “{1}” 的预约申请吗？",
 				this.CurrentModel.Applicant,
 				this.CurrentModel.LabName), MessageDialogStyle.AffirmativeAndNegative, new MetroDialogSettings() { AffirmativeButtonText = "确定", NegativeButtonText = "取消" });
-				if(result1 == MessageDialogResult.Negative) {
+				if(result == MessageDialogResult.Negative) {
 					return;
 				}
 

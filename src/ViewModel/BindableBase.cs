@@ -33,28 +33,28 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             add
             {
                 PropertyChangedEventHandler handler = this.propertyChanged;
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler previous;
                 do
                 {
-                    handler2 = handler;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, value2, handler2);
+                    previous = handler;
+                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, combined, previous);
                 }
-                while (handler != handler2);
+                while (handler != previous);
             }
             // Same retry loop as add; removing a handler that was never added leaves the list
             // unchanged.
             remove
             {
                 PropertyChangedEventHandler handler = this.propertyChanged;
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler previous;
                 do
                 {
-                    handler2 = handler;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, value2, handler2);
+                    previous = handler;
+                    PropertyChangedEventHandler remaining = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                    handler = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, remaining, previous);
                 }
-                while (handler != handler2);
+                while (handler != previous);
             }
         }
 

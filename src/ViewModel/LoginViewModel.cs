@@ -67,10 +67,10 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             //登录成功，先把当前用户信息放进缓存
             Cache.SetCurrentUser(responseResult.Data);
             //处理自动登录逻辑
-            Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            cfa.AppSettings.Settings["loginName"].Value = isAutoLogin ? name : "";
-            cfa.AppSettings.Settings["psd"].Value = isAutoLogin ? ConvertHelper.ProtectPsd(psd) : "";
-            cfa.Save(ConfigurationSaveMode.Modified);
+            Configuration cfg = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            cfg.AppSettings.Settings["loginName"].Value = isAutoLogin ? name : "";
+            cfg.AppSettings.Settings["psd"].Value = isAutoLogin ? ConvertHelper.ProtectPsd(psd) : "";
+            cfg.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
             //保存成功后，先查询所有用户的信息，以便代课老师、实验员搜索
             await LoadAllUser();

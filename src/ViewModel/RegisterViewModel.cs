@@ -127,7 +127,7 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
                 LoginName = this.loginName,
                 LoginPsd = psd,
                 UserName = this.userName,
-                UserType = UserTypeIndex + 2,
+                UserType = UserTypeIndex + (int)UserTypeEnum.Teacher,
                 ValidCode = this.ValidCode
             };
             //存储结果
@@ -167,9 +167,9 @@ namespace Norsavo.LabManageSystem.UI.ViewModel
             Cache.CurrentUser.LoginPsd = psd;
             if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings["psd"]))
             {
-                Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-                cfa.AppSettings.Settings["psd"].Value = ConvertHelper.ProtectPsd(psd);
-                cfa.Save(ConfigurationSaveMode.Modified);
+                Configuration cfg = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                cfg.AppSettings.Settings["psd"].Value = ConvertHelper.ProtectPsd(psd);
+                cfg.Save(ConfigurationSaveMode.Modified);
                 ConfigurationManager.RefreshSection("appSettings");
             }
             Messenger.Default.Send(new CloseWindowMessage());
